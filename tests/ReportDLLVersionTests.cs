@@ -32,6 +32,7 @@ public class ReportDLLVersionTests {
     public void FindsPluginThroughPath() {
         string empty = Directory.CreateTempSubdirectory().FullName;
         Assert.Equal(Version, Run(empty, "/no/such/folder;" + Output));
+        Assert.StartsWith("Error:", Run(empty, "/no/such/folder"));
     }
 
     [Fact]

@@ -19,6 +19,12 @@ namespace ReportDLLVersion
         {
             // Find out where the dll is located
             FindDll();
+            if (_pluginFilePath == "")
+            {
+                Console.Out.WriteLine($"Error: {PluginFileName} not found.");
+                Environment.ExitCode = 1;
+                return;
+            }
 
             // Do the lazy initialization of the bridge
             _tClassType = Assembly.LoadFrom(_pluginFilePath).GetType(PluginTypeName);
@@ -77,8 +83,7 @@ namespace ReportDLLVersion
                 return;
             }
 
-            // A null Path leaves the path empty, and Assembly.LoadFrom in Main then throws instead
-            // of reporting anything.
+            // A null Path leaves the path empty, and Main then reports the plugin as not found.
             string[] paths = Environment.GetEnvironmentVariable("Path")?.Split(';');
             if (paths == null) return;
             // Every Path entry is checked with no break, so when several folders hold the plugin,

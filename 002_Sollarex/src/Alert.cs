@@ -9,7 +9,7 @@ namespace Sollarex {
         [DllImport("user32.dll")]
         public static extern int MessageBox(System.IntPtr hWnd, string text, string caption, int options);
         private static long MB_OK = 0x00000000, MB_YESNO = 0x00000004, MB_DEFBUTTON2 = 0x00000100;
-        private static int IDOK = 0x0, IDYES = 0x6, IDNO = 0x7;
+        private static int IDOK = 0x1, IDYES = 0x6, IDNO = 0x7;
 
         public static bool Show(string Message) {
             // Passing IntPtr.Zero gives the dialog no owner window; the result is true only when
