@@ -5,7 +5,7 @@ using System.Reflection;
 using Xunit;
 
 public class ReportDLLVersionTests {
-    static readonly string Output = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../001_ReportDLLVersion/bin/Debug/net48"));
+    static readonly string Output = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../ReportDLLVersion/bin/Debug/net48"));
     static readonly string Plugin = Path.Combine(Output, "C#-Runtime.dll");
     static readonly string Version = AssemblyName.GetAssemblyName(Plugin).Version.ToString();
 
