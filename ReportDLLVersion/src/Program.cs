@@ -9,7 +9,7 @@ namespace ReportDLLVersion
     {
         private const string  PluginFileName = "C#-Runtime.dll";
         private const string  PluginTypeName = "Sollarex.Runtime";
-        private static Type   _tClassType;
+        private static Type   _runtimeType;
         private static object _runtime;
 
         private static readonly Dictionary<string, MethodInfo> _features = new Dictionary<string, MethodInfo>();
@@ -27,16 +27,16 @@ namespace ReportDLLVersion
             }
 
             // Do the lazy initialization of the bridge
-            _tClassType = Assembly.LoadFrom(_pluginFilePath).GetType(PluginTypeName);
-            _runtime = Activator.CreateInstance(_tClassType);
+            _runtimeType = Assembly.LoadFrom(_pluginFilePath).GetType(PluginTypeName);
+            _runtime = Activator.CreateInstance(_runtimeType);
 
-            MethodInfo features = _tClassType.GetMethod("GetFeatures");
+            MethodInfo features = _runtimeType.GetMethod("GetFeatures");
             if (features == null) return;
             // Each name returned by GetFeatures is mapped to the public method of the same name; a
             // duplicate name makes Add throw, and an unmatched name is stored as null.
             foreach (string feature in (HashSet<string>) features.Invoke(_runtime, null))
             {
-                _features.Add(feature, _tClassType.GetMethod(feature));
+                _features.Add(feature, _runtimeType.GetMethod(feature));
             }
 
             /*
