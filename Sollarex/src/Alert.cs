@@ -15,7 +15,7 @@ namespace Sollarex {
             // Passing IntPtr.Zero gives the dialog no owner window; the result is true only when
             // MessageBox returns the IDOK value set here.
             return MessageBox(System.IntPtr.Zero, Message
-                , "Alert", (int)MB_OK) == (int)IDOK;
+                , "Alert", (int)MB_OK) == IDOK;
         }
         #endregion
     }
